@@ -6,7 +6,6 @@ using DRAVEVIO.PCM.ObjectTypes;
 using DRAVEVIO.PCM.PCMInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.PST;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
-using DRAVEVIO.PCM.PCMInterfaces.Data.SCLDSInterfaces;
 using DRAVEVIO.PCM.PCMConfigurationWizard;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
