@@ -39,9 +39,10 @@ class Program
             ied.SetPropertyValue(@"OrderCode", args[0]);
 
         TigerObject tiger = new TigerObject(kernel);
+        string projectGuid = Guid.NewGuid().ToString();
         SetCRWOngoing(pcgs);
-        tiger.ProjectOpen(@"localhost", @"Example", Guid.NewGuid().ToString(), HookPhase.pre);
-        tiger.ProjectOpen(@"localhost", @"Example", Guid.NewGuid().ToString(), HookPhase.post);
+        tiger.ProjectOpen(@"localhost", @"Example", projectGuid, HookPhase.pre);
+        tiger.ProjectOpen(@"localhost", @"Example", projectGuid, HookPhase.post);
         Print(@"After ProjectOpen (pre, post):", pcgs);
 
         SetCRWOngoing(pcgs);
