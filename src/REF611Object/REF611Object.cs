@@ -160,16 +160,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string helpFilesItPath = "";
             string arheader = "154";
 
-			string arhdelimit = "\\";
-			char[] s2an = arhdelimit.ToCharArray();
-
-			string[] directories = null;
-
 			helpFilesPath = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
 			helpFilesPath = System.IO.Directory.GetParent(helpFilesPath).Parent.FullName;
 			
-			directories = helpFilesPath.Split(s2an);
-
 			helpFilesPath3 = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesPath2), "EN"),  "IEC");
 
             helpFilesPath2 = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesPath2), Tiger.ConPackUtilities.ConPackUtilities.GetLanguage(nso)), Tiger.ConPackUtilities.ConPackUtilities.GetStandard(nso));
