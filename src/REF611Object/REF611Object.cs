@@ -152,8 +152,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             new PCMInterfaces.Tools.PCMDocumentVerbCollection();
 
             string helpFilesPath = "";
-            string helpFilesPath2 = "Documents";
-			string helpFilesPath3 = "Documents";
+            string helpFilesCulturePath = "Documents";
+			string helpFilesDefaultPath = "Documents";
             string helpFilesLabelPath = "";
 			string helpFilesArPath = "";
             string helpFilesTechPath = "";
@@ -163,22 +163,22 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 			helpFilesPath = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
 			helpFilesPath = System.IO.Directory.GetParent(helpFilesPath).Parent.FullName;
 			
-			helpFilesPath3 = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesPath2), "EN"),  "IEC");
+			helpFilesDefaultPath = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesCulturePath), "EN"),  "IEC");
 
-            helpFilesPath2 = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesPath2), Tiger.ConPackUtilities.ConPackUtilities.GetLanguage(nso)), Tiger.ConPackUtilities.ConPackUtilities.GetStandard(nso));
+            helpFilesCulturePath = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, helpFilesCulturePath), Tiger.ConPackUtilities.ConPackUtilities.GetLanguage(nso)), Tiger.ConPackUtilities.ConPackUtilities.GetStandard(nso));
 
-            if (!System.IO.Directory.Exists(helpFilesPath2))
+            if (!System.IO.Directory.Exists(helpFilesCulturePath))
             {
-				helpFilesPath2 = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, "Documents"), 
+				helpFilesCulturePath = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.Combine(helpFilesPath, "Documents"), 
                                                         Tiger.ConPackUtilities.ConPackUtilities.GetLanguage(nso)), "IEC");
 
-				if (!System.IO.Directory.Exists(helpFilesPath2))
-                    helpFilesPath2 = helpFilesPath3;
+				if (!System.IO.Directory.Exists(helpFilesCulturePath))
+                    helpFilesCulturePath = helpFilesDefaultPath;
             }
 
             try
             {
-                string[] files = System.IO.Directory.GetFiles(helpFilesPath2);
+                string[] files = System.IO.Directory.GetFiles(helpFilesCulturePath);
                 foreach (string filename in files)
                 {
 
@@ -193,7 +193,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 				if (helpFilesArPath == "")
 				{
-					files = System.IO.Directory.GetFiles(helpFilesPath3);
+					files = System.IO.Directory.GetFiles(helpFilesDefaultPath);
 					foreach (string filename in files)
 					{
 						if (System.IO.Path.GetFileName(filename).StartsWith(@"AutoReclosingHelp") && string.Compare(System.IO.Path.GetExtension(filename), ".exe", 
@@ -204,7 +204,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 				if (helpFilesLabelPath == "")
 				{
-					files = System.IO.Directory.GetFiles(helpFilesPath3);
+					files = System.IO.Directory.GetFiles(helpFilesDefaultPath);
 					foreach (string filename in files)
 					{
 						if (System.IO.Path.GetFileName(filename).StartsWith(@"LabelPrint") && string.Compare(System.IO.Path.GetExtension(filename), ".exe", 
@@ -222,50 +222,50 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
             try
 			{
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "RE_611_inst_757452_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("installationManual"), System.IO.Path.Combine(helpFilesPath2, "RE_611_inst_757452_ENa.pdf")));
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "RE_611_inst_757452_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("installationManual"), System.IO.Path.Combine(helpFilesPath3, "RE_611_inst_757452_ENa.pdf")));
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_inst_757452_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("installationManual"), System.IO.Path.Combine(helpFilesCulturePath, "RE_611_inst_757452_ENa.pdf")));
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_inst_757452_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("installationManual"), System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_inst_757452_ENa.pdf")));
 
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "REF611_appl_757456_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("applicationManual"), System.IO.Path.Combine(helpFilesPath2, "REF611_appl_757456_ENa.pdf")));
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "REF611_appl_757456_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("applicationManual"), System.IO.Path.Combine(helpFilesPath3, "REF611_appl_757456_ENa.pdf")));
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "REF611_appl_757456_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("applicationManual"), System.IO.Path.Combine(helpFilesCulturePath, "REF611_appl_757456_ENa.pdf")));
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "REF611_appl_757456_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("applicationManual"), System.IO.Path.Combine(helpFilesDefaultPath, "REF611_appl_757456_ENa.pdf")));
 
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "REF611_modbuspoint_757463_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusPointListManual"), System.IO.Path.Combine(helpFilesPath2, "REF611_modbuspoint_757463_ENa.pdf")));
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "REF611_modbuspoint_757463_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusPointListManual"), System.IO.Path.Combine(helpFilesPath3, "REF611_modbuspoint_757463_ENa.pdf")));
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "REF611_modbuspoint_757463_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusPointListManual"), System.IO.Path.Combine(helpFilesCulturePath, "REF611_modbuspoint_757463_ENa.pdf")));
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "REF611_modbuspoint_757463_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusPointListManual"), System.IO.Path.Combine(helpFilesDefaultPath, "REF611_modbuspoint_757463_ENa.pdf")));
 
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "RE_611_modbusprot_757461_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusCommunicationProtocolManual"), System.IO.Path.Combine(helpFilesPath2, "RE_611_modbusprot_757461_ENa.pdf")));
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "RE_611_modbusprot_757461_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusCommunicationProtocolManual"), System.IO.Path.Combine(helpFilesPath3, "RE_611_modbusprot_757461_ENa.pdf")));
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_modbusprot_757461_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusCommunicationProtocolManual"), System.IO.Path.Combine(helpFilesCulturePath, "RE_611_modbusprot_757461_ENa.pdf")));
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_modbusprot_757461_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("ModbusCommunicationProtocolManual"), System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_modbusprot_757461_ENa.pdf")));
 
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "RE_611_tech_757454_ENa.pdf")))
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_tech_757454_ENa.pdf")))
 				{
-					helpFilesTechPath = System.IO.Path.Combine(helpFilesPath2, "RE_611_tech_757454_ENa.pdf");
+					helpFilesTechPath = System.IO.Path.Combine(helpFilesCulturePath, "RE_611_tech_757454_ENa.pdf");
                     pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("technicalManual"), helpFilesTechPath));
 				}
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "RE_611_tech_757454_ENa.pdf")))
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_tech_757454_ENa.pdf")))
 				{
-					helpFilesTechPath = System.IO.Path.Combine(helpFilesPath3, "RE_611_tech_757454_ENa.pdf");
+					helpFilesTechPath = System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_tech_757454_ENa.pdf");
                     pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("technicalManual"), helpFilesTechPath));
 				}
 
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "RE_611_oper_757453_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("operationManual"), System.IO.Path.Combine(helpFilesPath2, "RE_611_oper_757453_ENa.pdf")));
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "RE_611_oper_757453_ENa.pdf")))
-					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("operationManual"), System.IO.Path.Combine(helpFilesPath3, "RE_611_oper_757453_ENa.pdf")));
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_oper_757453_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("operationManual"), System.IO.Path.Combine(helpFilesCulturePath, "RE_611_oper_757453_ENa.pdf")));
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_oper_757453_ENa.pdf")))
+					pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("operationManual"), System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_oper_757453_ENa.pdf")));
 				
-				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath2, "RE_611_iec61850eng_757465_ENa.pdf")))
+				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_iec61850eng_757465_ENa.pdf")))
 				{
-					helpFilesItPath = System.IO.Path.Combine(helpFilesPath2, "RE_611_iec61850eng_757465_ENa.pdf");
+					helpFilesItPath = System.IO.Path.Combine(helpFilesCulturePath, "RE_611_iec61850eng_757465_ENa.pdf");
                     pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesItPath));
 				}
-				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesPath3, "RE_611_iec61850eng_757465_ENa.pdf")))
+				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_iec61850eng_757465_ENa.pdf")))
 				{
-					helpFilesItPath = System.IO.Path.Combine(helpFilesPath3, "RE_611_iec61850eng_757465_ENa.pdf");
+					helpFilesItPath = System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_iec61850eng_757465_ENa.pdf");
                     pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesItPath));
 				}
 			}
