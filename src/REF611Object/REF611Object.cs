@@ -288,20 +288,20 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
             if (System.IO.File.Exists(helpFilesLabelPath))
             {
-                string projectPath = null;
+                string orderCode = null;
                 string variant = "";
 
                 try
                 {
                     if (nso.Dso.HasProperty("OrderCode") && nso.Dso.GetPropertyValue("OrderCode") != null)
                     {
-                        projectPath = nso.Dso.GetPropertyValue("OrderCode").ToString();
-                        if (projectPath.Length > 14)
+                        orderCode = nso.Dso.GetPropertyValue("OrderCode").ToString();
+                        if (orderCode.Length > 14)
                         {
                             variant += "?\"";
 							variant += System.IO.Path.GetDirectoryName(helpFilesLabelPath) + System.IO.Path.DirectorySeparatorChar.ToString();
-                            variant += projectPath.Substring(8, 1);
-                            variant += projectPath.Substring(13, 1);
+                            variant += orderCode.Substring(8, 1);
+                            variant += orderCode.Substring(13, 1);
                             variant += "\"";
                         }
                     }
