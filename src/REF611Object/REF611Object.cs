@@ -157,7 +157,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             string helpFilesLabelPath = "";
 			string helpFilesArPath = "";
             string helpFilesTechPath = "";
-            string helpFilesItPath = "";
+            string helpFilesIec61850Path = "";
             string arheader = "154";
 
 			helpFilesPath = System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location);
@@ -260,13 +260,13 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				
 				if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesCulturePath, "RE_611_iec61850eng_757465_ENa.pdf")))
 				{
-					helpFilesItPath = System.IO.Path.Combine(helpFilesCulturePath, "RE_611_iec61850eng_757465_ENa.pdf");
-                    pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesItPath));
+					helpFilesIec61850Path = System.IO.Path.Combine(helpFilesCulturePath, "RE_611_iec61850eng_757465_ENa.pdf");
+                    pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesIec61850Path));
 				}
 				else if (System.IO.File.Exists(System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_iec61850eng_757465_ENa.pdf")))
 				{
-					helpFilesItPath = System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_iec61850eng_757465_ENa.pdf");
-                    pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesItPath));
+					helpFilesIec61850Path = System.IO.Path.Combine(helpFilesDefaultPath, "RE_611_iec61850eng_757465_ENa.pdf");
+                    pcmDocumentCollection.Add(new PCMInterfaces.Tools.PCMDocumentVerb(resourceManager.GetString("iec61850EngineeringGuide"), helpFilesIec61850Path));
 				}
 			}
             catch
