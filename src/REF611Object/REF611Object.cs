@@ -130,14 +130,14 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				nso = kernel.Navigator.GetStructure(PCMConstants.STRUCTURE_COMMUNICATION).GetRoot();
 				nsoList = Tiger.ConPackUtilities.ConPackUtilities.GetChildNsos(nso, PCMConstants.TYPE_PCG);
 
-				foreach (PCMInterfaces.IPCMNavigatorStructureObject parentChildNso in nsoList)
+				foreach (PCMInterfaces.IPCMNavigatorStructureObject pcgNso in nsoList)
 				{
-					if (parentChildNso.PCMObjectType.Name == this.Name)
+					if (pcgNso.PCMObjectType.Name == this.Name)
 					{		
-						Tiger.ConPackUtilities.ConPackUtilities.SetCRWOngoing(parentChildNso, false);
+						Tiger.ConPackUtilities.ConPackUtilities.SetCRWOngoing(pcgNso, false);
 
-						if (parentChildNso.Dso.HasProperty("ConPackRevision"))
-							parentChildNso.Dso.SetPropertyValue("ConPackRevision", connpackVersion);
+						if (pcgNso.Dso.HasProperty("ConPackRevision"))
+							pcgNso.Dso.SetPropertyValue("ConPackRevision", connpackVersion);
 					}
 				}
 			}	
